@@ -4,7 +4,6 @@ namespace Hermes.Migrations
     using System.CodeDom.Compiler;
     using System.Data.Entity.Migrations;
     
-    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
     public sealed partial class V2 : DbMigration
     {
         public override void Up()
