@@ -607,9 +607,10 @@ namespace Hermes
 					}
 				}
 
-				// Per the combo labels, index 1 "Secondaire" drops TypeResidence == true and index
-				// 2 "Principale" drops false. A null TypeResidence passes both.
-				if((residenceFilterComboBox.SelectedIndex == 1 && citoyen.TypeResidence == true) || (residenceFilterComboBox.SelectedIndex == 2 && citoyen.TypeResidence == false))
+				// Per the combo labels, index 1 "Secondaire" drops the principal residents
+				// (TypeResidence == false) and index 2 "Principale" the secondary ones (true). A null
+				// TypeResidence passes both.
+				if((residenceFilterComboBox.SelectedIndex == 1 && citoyen.TypeResidence == false) || (residenceFilterComboBox.SelectedIndex == 2 && citoyen.TypeResidence == true))
 				{
 					e.Accepted = false;
 					return;
