@@ -9,7 +9,7 @@ namespace Hermes.Model
     {
         private static ModelContext instance;
 
-        public ModelContext() : base("name=Hermes")
+        public ModelContext() : base("Hermes")
         {
         }
 
