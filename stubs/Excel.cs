@@ -101,7 +101,7 @@ namespace Microsoft.Office.Interop.Excel
             {
                 columns = Math.Max(columns, row.Length);
             }
-            if (rows.Count == 0 || columns == 0)
+            if (columns == 0)
             {
                 return;
             }
