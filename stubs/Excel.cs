@@ -32,7 +32,10 @@ namespace Microsoft.Office.Interop.Excel
                     while (reader.Read())
                     {
                         object[] row = new object[reader.FieldCount];
-                        reader.GetValues(row);
+                        for (int i = 0; i < reader.FieldCount; i++)
+                        {
+                            row[i] = reader.GetValue(i);
+                        }
                         rows.Add(row);
                     }
                     workbook.Worksheets.Add(new Worksheet(reader.Name, rows));
