@@ -20,7 +20,7 @@ namespace Hermes
 
 		private List<object> _isInvalidElements = new List<object>();
 
-		public static List<string> Civilites = new List<string>();
+		public List<string> Civilites = new List<string>();
 
 		private Boolean _modeCreate = true;
 
@@ -28,8 +28,6 @@ namespace Hermes
 		{
 			dbContext = ModelContext.Getinstance();
 			this.DataContext = new Citoyen();
-			// Civilites is static and filled by every construction, so each new dialog appends "M"
-			// and "Mme" again.
 			Civilites.Add("M");
 			Civilites.Add("Mme");
 
@@ -49,11 +47,18 @@ namespace Hermes
 
 		/// <summary>
 		/// Tracks bound controls currently in error; the list stays without duplicates, and any
-		/// later transfer in either direction clears the entry.
+		/// later transfer in either direction, or the removal of the control's last error, clears
+		/// the entry.
 		/// </summary>
 		void ValidationError(object sender, ValidationErrorEventArgs e)
 		{
-			if (!_isInvalidElements.Contains(sender))
+			// A replaced error is removed after its successor is added, so HasError tells whether
+			// the control is still in error.
+			if (e.Action == ValidationErrorEventAction.Removed && !Validation.GetHasError((DependencyObject)sender))
+			{
+				_isInvalidElements.Remove(sender);
+			}
+			else if (!_isInvalidElements.Contains(sender))
 			{
 				_isInvalidElements.Add(sender);
 			}

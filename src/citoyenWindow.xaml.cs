@@ -44,7 +44,11 @@ namespace Hermes
 
         private void ValidationError(object sender, ValidationErrorEventArgs e)
         {
-            if (!_isInvalidElements.Contains(sender))
+            // A replaced error is removed after its successor is added, so HasError tells whether
+            // the control is still in error.
+            if (e.Action == ValidationErrorEventAction.Removed && !Validation.GetHasError((DependencyObject)sender))
+                _isInvalidElements.Remove(sender);
+            else if (!_isInvalidElements.Contains(sender))
                 _isInvalidElements.Add(sender);
         }
 
