@@ -334,7 +334,7 @@ namespace Hermes
 						string adresseext2cp = citoyen.AdresseSecondaireCP == null ? "" : citoyen.AdresseSecondaireCP;
 						string adresseext2ville = citoyen.AdresseSecondaireVille == null ? "" : citoyen.AdresseSecondaireVille;
 
-						strbuilder.AppendLine("\"" + civilite + "\";\"" + nom + "\";\"" + nomnaissance + "\";\"" + prenom + "\";\"" + profession + "\";\"" + typeresidence + "\";\"" + mail + "\";\"" + tel + "\";\"" + telport + "\";\"" + quartier + "\";\"" + adressebatiment + "\";\"" + adressenumerobatiment + "\";\"" + adresse + "\";\"" + adressecp + "\";" + adresseville + ";\"" + adresseext + "\";\"" + adresseextcp + "\";\"" + adresseextville + "\";\"" + adresseext2 + "\";\"" + adresseext2cp + "\";\"" + adresseext2ville + "\"");
+						strbuilder.AppendLine("\"" + civilite + "\";\"" + nom + "\";\"" + nomnaissance + "\";\"" + prenom + "\";\"" + profession + "\";\"" + typeresidence + "\";\"" + mail + "\";\"" + tel + "\";\"" + telport + "\";\"" + quartier + "\";\"" + adressebatiment + "\";\"" + adressenumerobatiment + "\";\"" + adresse + "\";\"" + adressecp + "\";\"" + adresseville + "\";\"" + adresseext + "\";\"" + adresseextcp + "\";\"" + adresseextville + "\";\"" + adresseext2 + "\";\"" + adresseext2cp + "\";\"" + adresseext2ville + "\"");
 					}
 					try
 					{
