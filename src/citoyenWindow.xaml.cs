@@ -75,19 +75,19 @@ namespace Hermes
 
             if (_isInvalidElements.Count == 0)
             {
-                Hermes.Model.ModelContext me = Hermes.Model.ModelContext.Getinstance();
+                Hermes.Model.ModelContext dbContext = Hermes.Model.ModelContext.Getinstance();
                 // A new record gets both dates, while an edit updates only the modification date.
                 if (editRef == null)
                 {
                     ((Citoyen)this.DataContext).DateCreation = System.DateTime.Now;
                     ((Citoyen)this.DataContext).DateModification = System.DateTime.Now;
-                    me.CitoyenSet.Add(((Citoyen)this.DataContext));
+                    dbContext.CitoyenSet.Add(((Citoyen)this.DataContext));
                 } else
                 {
                     ((Citoyen)this.DataContext).Copyto(editRef);
                     editRef.DateModification = System.DateTime.Now;
                 }
-                me.SaveChanges();
+                dbContext.SaveChanges();
                 Close();
             }
         }
