@@ -187,8 +187,7 @@ namespace Hermes
                         using (var stream = res.GetResponseStream())
                         using (var reader = new System.IO.StreamReader(stream))
                         {
-                            string err = reader.ReadToEnd().Trim();
-                            s.Status = err;
+                            s.Status = reader.ReadToEnd().Trim();
                         }
                     }
                     catch (Exception)
